@@ -7,7 +7,14 @@ public enum CLIENT_SOLUTION
 	BRARODOR,
 	IXNEZO,
 	TALRAFEN,
-	CYVELIN
+	CYVELIN,
+	ADESLAS,
+	SANITAS,
+	ASISA,
+	DKV,
+	AXA,
+	FIATC,
+	CASER
 }
 [System.Serializable]
 public struct Datevalues
