@@ -10,6 +10,13 @@ public class ComputerInfo_Manager : InteractuableParent
 {
     private int currentPage;
     public List<GameObject> Pages;
+
+    protected override void Start()
+    {
+        base.Start();
+        SetPage();
+    }
+
     public void ShowInfo(string seguro)
     {
         switch (seguro)

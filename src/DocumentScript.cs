@@ -62,6 +62,7 @@ public class DocumentScript : InteractuableParent, IEndDragHandler, IDragHandler
         nameText.text += data.ClientName;
         surnameText.text += data.ClientSurnames;
         ageText.text += data.ClientAge.ToString();
+        dateAgeText.text += data.Age_Date.ToString();
         sex.text += data.Sex;
         mail.text += data.Mail;
         iBAN.text += data.IBAN;
@@ -84,8 +85,8 @@ public class DocumentScript : InteractuableParent, IEndDragHandler, IDragHandler
             {
                 bool solutionCorrect = CheckSolution(optionSelected);
                 sendFinishedDocument?.Invoke(solutionCorrect);
-                // Removes every document on screen, including the DNI and passport, as well as the
-                // computer panel if it derives from InteractuableParent.
+                // Removes every document on screen, including the DNI and passport, but not the
+                // computer panel.
                 DestroyAllDocuments();
             }
             transform.position = initPosition;
@@ -188,7 +189,10 @@ public class DocumentScript : InteractuableParent, IEndDragHandler, IDragHandler
 
         foreach(InteractuableParent parent in interparents)
         {
-            Destroy(parent.gameObject);
+            if (!(parent is ComputerInfo_Manager))
+            {
+                Destroy(parent.gameObject);
+            }
         }
     }
 

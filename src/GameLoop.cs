@@ -142,6 +142,7 @@ public class GameLoop : MonoBehaviour
             StopAllCoroutines();  // Detenemos la corrutina actual
         }
 
+        ResetTime();
         StartCoroutine(StartTimer());  // Iniciamos el temporizador con los nuevos valores
     }
 

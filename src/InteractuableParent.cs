@@ -82,6 +82,8 @@ public class InteractuableParent : MonoBehaviour, IPointerEnterHandler, IPointer
 
             // Goes back to the world position stored in Start, not the one it had before zooming.
             transform.position = initialPosition;
+
+            background.SetActive(false);
         }
     }
 

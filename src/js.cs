@@ -22,6 +22,11 @@ public struct Datevalues
 	public int day;
 	public int month;
 	public int year;
+
+	public override string ToString()
+	{
+		return day.ToString("00") + "/" + month.ToString("00") + "/" + year;
+	}
 }
 public enum EXTRADOCUMENTS
 {
