@@ -55,7 +55,7 @@ public static class DeskScene
 
         Make("GameManager", null, 0, 0).AddComponent<GameManager>();
         GameLoop loop = Make("GameLoop", null, 0, 0).AddComponent<GameLoop>();
-        loop.Seconds = 1;
+        loop.Minutes = 2;
         loop.timerText = timer;
         loop.scoreText = score;
         Set(loop, "lives", 3, "livesPrefab", life, "livesParent", lives.transform, "livesPos", new Vector2(-350, 250));

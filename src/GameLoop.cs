@@ -92,12 +92,12 @@ public class GameLoop : MonoBehaviour
     {
         if (solution)
         {
-            score += Math.Max(1000 - (secTime * 10),0);
+            score += Math.Max(1000 - ((Minutes * 60 + Seconds - secTime) * 10),0);
             Debug.Log("Puntuation of " +score);
         }
-        else
+        else if (lives > 0)
         {
-            // Removes the rightmost life icon; with lives at 0 this indexes -1 and throws.
+            // Removes the rightmost life icon, while one is left.
             Destroy(livesList[lives - 1]);
             lives--;
         }
@@ -118,8 +118,8 @@ public class GameLoop : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts secTime upward every frame; the loop runs only while secTime stays positive, so it
-    /// stops at once if Minutes and Seconds are both 0.
+    /// Counts secTime down every frame until the time runs out; it stops at once if Minutes and
+    /// Seconds are both 0.
     /// </summary>
     private IEnumerator StartTimer()
     {
@@ -127,7 +127,7 @@ public class GameLoop : MonoBehaviour
         {
             UpdateUI();
             yield return null;
-            secTime += Time.deltaTime;
+            secTime -= Time.deltaTime;
         }
     }
 

@@ -41,15 +41,15 @@ public class DeskTests
     private static string ClientName() => UnityEngine.Object.FindObjectsByType<ClientScript>(FindObjectsSortMode.None).Single().GetComponent<Image>().sprite.name;
 
     [Fact]
-    public void RoundStartsPlayingWithThreeLivesAndACountingTimer()
+    public void RoundStartsPlayingWithThreeLivesAndATimerCountingDown()
     {
         Play("wait 0.1");
         Assert.Equal(GAMESTATES.PLAYING, GameManager.Instance.state);
         Assert.Equal(3, GameObject.Find("Lives").transform.childCount);
         Assert.Equal("Score: 0", Text("Score"));
-        Assert.Equal("00 : 01", Text("Timer"));
+        Assert.Equal("01 : 59", Text("Timer"));
         Play("wait 2");
-        Assert.Equal("00 : 03", Text("Timer"));
+        Assert.Equal("01 : 57", Text("Timer"));
     }
 
     [Fact]
@@ -127,19 +127,25 @@ public class DeskTests
     {
         Play("wait 1.5");
         Submit("DKV");
-        // 1000 less 10 for each of the 3.7 s on the clock: the 1 s start and 2.7 s played.
-        Assert.Equal("Score: 963", Text("Score"));
-        Assert.Equal("00 : 02", Text("Timer"));
+        // 1000 less 10 for each of the 2.7 s played.
+        Assert.Equal("Score: 973", Text("Score"));
+        Assert.Equal("01 : 58", Text("Timer"));
         Assert.Equal("Ana", ClientName());
 
         Submit("DKV");
         Transform lives = GameObject.Find("Lives").transform;
         Assert.Equal(new[] { -350f, -300f }, Enumerable.Range(0, lives.childCount).Select(i => lives.GetChild(i).position.x));
-        Assert.Equal("Score: 963", Text("Score"));
+        Assert.Equal("Score: 973", Text("Score"));
 
         Play("wait 100");
         Submit("Caser");
-        Assert.Equal("Score: 963", Text("Score"));
+        Assert.Equal("Score: 973", Text("Score"));
+
+        Submit("AXA");
+        Submit("AXA");
+        Submit("AXA");
+        Assert.Equal(0, lives.childCount);
+        Assert.Equal("John", ClientName());
     }
 
     [Fact]
@@ -147,16 +153,16 @@ public class DeskTests
     {
         Play("wait 0.5", "key P", "wait 2");
         Assert.Equal(GAMESTATES.PAUSED, GameManager.Instance.state);
-        Assert.Equal("00 : 01", Text("Timer"));
+        Assert.Equal("01 : 59", Text("Timer"));
         Assert.Null(GameObject.Find("Form"));
 
         Play("key P", "wait 1");
         Assert.Equal(GAMESTATES.PLAYING, GameManager.Instance.state);
-        Assert.Equal("00 : 02", Text("Timer"));
+        Assert.Equal("01 : 58", Text("Timer"));
 
         Play("key P", "key Escape", "wait 1");
         Assert.Equal(GAMESTATES.PLAYING, GameManager.Instance.state);
-        Assert.Equal("00 : 03", Text("Timer"));
+        Assert.Equal("01 : 57", Text("Timer"));
     }
 
     [Fact]
@@ -165,7 +171,7 @@ public class DeskTests
         Play("wait 2");
         UnityEngine.Object.FindObjectsByType<GameLoop>(FindObjectsSortMode.None).Single().ModificarTiempo(2, 30);
         Play("wait 0.1");
-        Assert.Equal("02 : 30", Text("Timer"));
+        Assert.Equal("02 : 29", Text("Timer"));
     }
 
     [Fact]
